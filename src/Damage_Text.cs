@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Damage_Text : MonoBehaviour
+{
+    public class DamageText : MonoBehaviour
+    {
+
+        void Update()
+        {
+            // Moves one world unit up per frame, so rise speed follows frame rate.
+            transform.position += Vector3.up;
+        }
+
+        public void DestoryEvent()
+        {
+            Destroy(gameObject);
+        }
+    }
+}
