@@ -35,11 +35,13 @@ public class JobTests
         Scenes.Play(50);
         Assert.InRange(text.color.a, 0.4f, 0.6f);
         Scenes.Play(100);
-        Assert.InRange(text.color.a, 0.4f, 0.6f);
-        float falling = text.color.a;
+        float alpha = text.color.a;
+        Scenes.Play(1);
+        Assert.True(text.color.a < alpha);
         Scenes.Play(100);
-        Assert.InRange(text.color.a, 0.4f, 0.6f);
-        Assert.True(falling > 0.5f == text.color.a < 0.5f);
+        alpha = text.color.a;
+        Scenes.Play(1);
+        Assert.True(text.color.a > alpha);
         Scenes.Play(1, KeyCode.UpArrow);
         Assert.Equal("Opening", Engine.scene);
         Assert.Null(GameObject.Find("Title"));
