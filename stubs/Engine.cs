@@ -84,7 +84,7 @@ namespace UnityEngine
             foreach (var b in live.Where(b => !b.awoke)) { b.awoke = true; Call(b, "Awake"); }
         }
 
-        static List<T> Active<T>() where T : Component =>
+        internal static List<T> Active<T>() where T : Component =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         // Colliders overlap when their boxes do: world position plus or minus size/2.

@@ -64,8 +64,7 @@ namespace UnityEngine
             t.gameObject.kept = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Component =>
-            Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+        public static T FindObjectOfType<T>() where T : Component => Engine.Active<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
