@@ -35,7 +35,7 @@ public static class Scenes
         Prefab(Obj("Deal Text", 0, 0)).AddComponent<TextMeshPro>();
         var damageText = Prefab(Obj("Damage Text", 0, 0));
         damageText.AddComponent<Text>();
-        damageText.AddComponent<Damage_Text.DamageText>();
+        damageText.AddComponent<Damage_Text>();
 
         // The goblin's hit zone reaches 3 units either side.
         var zone = Prefab(Trigger(Obj("Goblin Attack", 0, 0), 6, 1));
@@ -93,10 +93,10 @@ public static class Scenes
 
             var stat = Obj("Check_stat_empty", 0, 0, parent: ui).AddComponent<Stat_UI>();
             var panel = stat.STpanel = Obj("Check_Stat", 0, 0, parent: stat.gameObject);
-            stat.Class_Text = Obj("Class", 0, 0, parent: panel).AddComponent<Text>();
-            stat.Attack_Text = Obj("Attack", 0, 0, parent: panel).AddComponent<Text>();
-            stat.Magic_Text = Obj("Magic", 0, 0, parent: panel).AddComponent<Text>();
-            stat.Health_Text = Obj("Health", 0, 0, parent: panel).AddComponent<Text>();
+            stat.Class_Text = Obj("Class_Text", 0, 0, parent: panel).AddComponent<Text>();
+            stat.Attack_Text = Obj("Attack_Text", 0, 0, parent: panel).AddComponent<Text>();
+            stat.Magic_Text = Obj("Magic_Text", 0, 0, parent: panel).AddComponent<Text>();
+            stat.Health_Text = Obj("Health_Text", 0, 0, parent: panel).AddComponent<Text>();
             var panel2 = Obj("Panel2", 0, 0, parent: panel);
             foreach (var slot in new[] { "Head", "Body", "Weapon", "Shoes" })
                 Obj("Image", 0, 0, parent: Obj(slot, 0, 0, parent: panel2)).AddComponent<Image>();
@@ -198,11 +198,12 @@ public static class Scenes
         return o;
     }
 
-    // Holds the keys for that many frames, stopping when the game quits.
+    // Holds the keys for that many frames, stopping when the game quits, then lets them go.
     public static void Play(int frames, params KeyCode[] keys)
     {
         Engine.keys.UnionWith(keys);
         for (int i = 0; i < frames && !quit; i++) Engine.Frame();
         Engine.keys.Clear();
+        Engine.held.Clear();
     }
 }

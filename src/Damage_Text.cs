@@ -2,18 +2,14 @@ using UnityEngine;
 
 public class Damage_Text : MonoBehaviour
 {
-    public class DamageText : MonoBehaviour
+    void Update()
     {
+        // Moves one world unit up per frame, so rise speed follows frame rate.
+        transform.position += Vector3.up;
+    }
 
-        void Update()
-        {
-            // Moves one world unit up per frame, so rise speed follows frame rate.
-            transform.position += Vector3.up;
-        }
-
-        public void DestoryEvent()
-        {
-            Destroy(gameObject);
-        }
+    public void DestoryEvent()
+    {
+        Destroy(gameObject);
     }
 }

@@ -25,6 +25,8 @@ public class Goblin : MonoBehaviour
 
     void FixedUpdate()
     {
+        // A dying goblin neither moves nor attacks, and its death starts only once.
+        if (GetComponent<Animator>().GetBool("death")) return;
         // Repeated every physics step so goblin and player don't push each other; the player needs
         // a CapsuleCollider2D.
         Physics2D.IgnoreCollision(GetComponent<BoxCollider2D>(), GameObject.FindGameObjectWithTag("Player").GetComponent<CapsuleCollider2D>());
@@ -157,6 +159,7 @@ public class Goblin : MonoBehaviour
     IEnumerator DeathAnim()
     {
         GetComponent<Animator>().SetBool("death", true);
+        rigid.velocity = new Vector2(0, rigid.velocity.y);
         yield return new WaitForSeconds(1.0f);
         // Destroy takes effect at frame end, so the EXP award below still runs.
         Destroy(this.gameObject);

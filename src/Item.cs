@@ -62,12 +62,11 @@ public class Item : MonoBehaviour
             // matches no branch and never swaps.
             if (Item_code < 10 && Item_code > 0)
             {
-                Item_Chest item_chest = GameObject.Find("IronChest").GetComponent<Item_Chest>();
                 float before_item = playerMove.head_item_code;
                 // The worn code is cast to int and used as an index into the chest's prefab list,
                 // so the worn piece comes back as a fresh prefab copy rather than as the object
                 // that was picked up.
-                GameObject before_item_outside = item_chest.Items[(int)before_item];
+                GameObject before_item_outside = Item_Chest.chest_items[(int)before_item];
                 // The old piece is placed one unit above this one, outside the trigger, so it does
                 // not at once take part in the same stay.
                 Instantiate(before_item_outside, new Vector2(this.transform.position.x, this.transform.position.y + 1f), this.transform.rotation);
@@ -89,9 +88,8 @@ public class Item : MonoBehaviour
             }
             if (Item_code < 20 && Item_code > 9)
             {
-                Item_Chest item_chest = GameObject.Find("IronChest").GetComponent<Item_Chest>();
                 float before_item = playerMove.chest_item_code;
-                GameObject before_item_outside = item_chest.Items[(int)before_item];
+                GameObject before_item_outside = Item_Chest.chest_items[(int)before_item];
                 Instantiate(before_item_outside, new Vector2(this.transform.position.x, this.transform.position.y + 1f), this.transform.rotation);
 
                 Destroy(this.gameObject);
@@ -107,9 +105,8 @@ public class Item : MonoBehaviour
             }
             if (Item_code < 30 && Item_code > 19)
             {
-                Item_Chest item_chest = GameObject.Find("IronChest").GetComponent<Item_Chest>();
                 float before_item = playerMove.weapon_item_code;
-                GameObject before_item_outside = item_chest.Items[(int)before_item]; ;
+                GameObject before_item_outside = Item_Chest.chest_items[(int)before_item]; ;
                 Instantiate(before_item_outside, new Vector2(this.transform.position.x, this.transform.position.y + 1f), this.transform.rotation);
 
                 Destroy(this.gameObject);
@@ -125,9 +122,8 @@ public class Item : MonoBehaviour
             }
             if (Item_code<40 && Item_code>29)
             {
-                Item_Chest item_chest = GameObject.Find("IronChest").GetComponent<Item_Chest>();
                 float before_item = playerMove.shoes_item_code;
-                GameObject before_item_outside = item_chest.Items[(int)before_item];
+                GameObject before_item_outside = Item_Chest.chest_items[(int)before_item];
                 Instantiate(before_item_outside, new Vector2(this.transform.position.x, this.transform.position.y + 1f), this.transform.rotation);
 
                 Destroy(this.gameObject);

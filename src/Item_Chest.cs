@@ -12,10 +12,17 @@ public class Item_Chest : MonoBehaviour
     public GameObject Inform_Text;
 
     public GameObject[] Items;
+    // The last loaded chest's Items, kept for Item after Count_Chest has removed the chest.
+    public static GameObject[] chest_items;
     public Sprite OpenImage;
 
     bool opened;
     public int time;
+
+    void Awake()
+    {
+        chest_items = Items;
+    }
 
     void OnTriggerEnter2D(Collider2D col)
     {

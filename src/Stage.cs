@@ -53,6 +53,8 @@ public class Stage : MonoBehaviour
         if (col.gameObject.tag == "Player")
         {
             Inform_Text.SetActive(false);
+            // Ends the fade chain that entering started.
+            StopAllCoroutines();
         }
     }
 
@@ -71,7 +73,7 @@ public class Stage : MonoBehaviour
     }
 
     /// <summary>
-    /// Each fade starts the other when done, so the text keeps pulsing.
+    /// Each fade starts the other when done, so the text keeps pulsing until the player leaves.
     /// </summary>
     public IEnumerator FadeTextToZero(TextMeshPro Class_text)
     {

@@ -11,16 +11,17 @@ public class Stat_UI : MonoBehaviour
     bool is_open = new bool();
 
     /// <summary>
-    /// GetKey is read every physics step, so a held U is seen many times.
+    /// GetKeyDown holds only in the frame U goes down, so a held U toggles once; it is read in
+    /// Update, as physics steps can miss or repeat that frame.
     /// </summary>
-    private void FixedUpdate()
+    private void Update()
     {
-        if (Input.GetKey(KeyCode.U) && !is_open)
+        if (Input.GetKeyDown(KeyCode.U) && !is_open)
         {
             StartCoroutine(Open());
         }
 
-        if(Input.GetKey(KeyCode.U) && is_open)
+        if(Input.GetKeyDown(KeyCode.U) && is_open)
         {
             StartCoroutine(Close());
         }

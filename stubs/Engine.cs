@@ -25,6 +25,8 @@ namespace UnityEngine
         static string loading;
 
         public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        // The keys held in the last frame; a key in keys and not here went down this frame.
+        public static HashSet<KeyCode> held = new HashSet<KeyCode>();
         public static int frame;
         public static string scene;
 
@@ -36,6 +38,7 @@ namespace UnityEngine
             contacts.Clear();
             builders.Clear();
             keys.Clear();
+            held.Clear();
             loading = scene = null;
             frame = 0;
         }
@@ -75,6 +78,7 @@ namespace UnityEngine
                 builders[scene]();
                 Wake(Active<MonoBehaviour>());
             }
+            held = new HashSet<KeyCode>(keys);
             frame++;
         }
 

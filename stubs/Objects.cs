@@ -159,5 +159,6 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.Step(new Engine.Routine { owner = this, body = routine });
         public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.body == routine);
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
 }

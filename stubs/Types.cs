@@ -61,6 +61,7 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Engine.held.Contains(key);
         public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode key) && GetKey(key);
         public static bool anyKey => Engine.keys.Count > 0;
     }

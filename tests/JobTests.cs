@@ -110,6 +110,9 @@ public class JobTests
     public void WearingPiecesSwapsEachSlotForTheWornOne()
     {
         Load("Opening");
+        // Pieces are still worn once the chest count has reached zero and the chest is gone.
+        GameObject.Find("Count_Chest").GetComponent<Count_Chest>().can_open_chest = 0;
+        Scenes.Play(1);
         string[] pieces = { "Helmet", "Armor", "Sword", "Boots" }, slots = { "Head", "Body", "Weapon", "Shoes" }, plain = { "Cap", "Shirt", "Stick", "Sandals" };
         for (int i = 0; i < 4; i++)
         {
@@ -179,8 +182,12 @@ public class JobTests
         Assert.Equal(30, g.monsterHP);
         Scenes.Play(11);
         Assert.Equal(-10, g.monsterHP);
+        // While dying it no longer heads for the player.
+        Scenes.Put("Skill(Clone)", 50, 50);
+        Scenes.Put("Player", 8, 20);
         Scenes.Play(40);
         Assert.False(goblin == null);
+        Assert.Equal(2, goblin.transform.position.x);
         Scenes.Play(20);
         Assert.True(goblin == null && dealt == null);
         Assert.Equal(2, Player.exp);
@@ -279,9 +286,11 @@ public class JobTests
     public void StatPanelOpensWithThePlayersStatsAndCloses()
     {
         Load("Opening");
-        Scenes.Play(1, KeyCode.U);
+        // A held U opens the panel once and leaves it open.
+        Scenes.Play(8, KeyCode.U);
         var panel = GameObject.Find("Check_Stat");
-        Assert.Equal(new[] { "클래스 : 전사", "공격력 : 2", "마력 : 3", "체력 : 10" }, new[] { "Class", "Attack", "Magic", "Health" }.Select(n => panel.transform.Find(n).GetComponent<Text>().text));
+        Assert.Equal(new[] { "클래스 : 전사", "공격력 : 2", "마력 : 3", "체력 : 10" }, new[] { "Class", "Attack", "Magic", "Health" }.Select(n => panel.transform.Find(n + "_Text").GetComponent<Text>().text));
+        Assert.True(panel.activeSelf);
         Scenes.Play(10);
         Scenes.Play(1, KeyCode.U);
         Assert.False(panel.activeSelf);
@@ -297,7 +306,7 @@ public class JobTests
         Assert.Same(GameObject.Find("UI Canvas").transform, text.transform.parent);
         Scenes.Play(1);
         Assert.Equal(3, text.transform.position.y);
-        text.GetComponent<Damage_Text.DamageText>().DestoryEvent();
+        text.GetComponent<Damage_Text>().DestoryEvent();
         Scenes.Play(1);
         Assert.True(text == null);
     }
